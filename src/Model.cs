@@ -159,8 +159,7 @@ namespace PifDesigner
     }
     /// <summary>
     /// Works in three passes: shift the layout so its bounds start at the origin, mirror each Y
-    /// within the new bounds, then shift back. The return shift adds the full original X but only
-    /// half the original Y.
+    /// within the new bounds, then shift back by the original X and Y.
     /// </summary>
     public void FlipHorizontally()
     {
@@ -176,15 +175,16 @@ namespace PifDesigner
       foreach (IDrawable d in Drawables)
       {
         RectangleF drect = d.Bounds;
-        // Mirrors each shape's top edge about the layout bounds. For example, with bounds Y 0 and
-        // height 100, a shape at Y 20 moves to Y 80.
-        drect.Y = bounds2.Height + bounds2.Y - drect.Y;
+        // Mirrors each shape about the layout bounds: its bottom edge lands where its top edge is
+        // mirrored. For example, with bounds Y 0 and height 100, a shape at Y 20 with height 10
+        // moves to Y 70.
+        drect.Y = bounds2.Height + bounds2.Y - drect.Y - drect.Height;
         d.Bounds = drect;
       }
       foreach (IDrawable d in Drawables)
       {
         RectangleF db = d.Bounds;
-        db.Y += 0.5f * bounds.Y;
+        db.Y += bounds.Y;
         db.X += bounds.X;
         d.Bounds = db;
       }

@@ -63,7 +63,9 @@ namespace PifDesigner
                     this.cutToolStripMenuItem,
                     this.pasteToolStripMenuItem,
                     this.duplicateToolStripMenuItem,
-                    this.deleteToolStripMenuItem
+                    this.deleteToolStripMenuItem,
+                    this.bringToFrontToolStripMenuItem,
+                    this.sendToBackToolStripMenuItem
                 };
             }
         }
@@ -122,10 +124,11 @@ namespace PifDesigner
                     case State.Selecting:
                         _Last = position;
                         // _lastSelected falls back to the first selected item when it has not been
-                        // set yet, so the corner test always has an item to check.
+                        // set yet or is no longer selected (a shape just added or pasted, or a rubber
+                        // band), so the corner test checks an item whose handles are shown.
                         if (CurrentModel.Selected.Count > 0)
                         {
-                            if (_lastSelected == null)
+                            if (_lastSelected == null || !_lastSelected.IsSelected)
                             {
                                 _lastSelected = CurrentModel.Selected[0];
                             }
@@ -163,7 +166,7 @@ namespace PifDesigner
                         _Last = position;
                         if (CurrentModel.Selected.Count > 0)
                         {
-                            if (_lastSelected == null)
+                            if (_lastSelected == null || !_lastSelected.IsSelected)
                             {
                                 _lastSelected = CurrentModel.Selected[0];
                             }
@@ -380,9 +383,9 @@ namespace PifDesigner
 
         void Zoom(int nDelta)
         {
-            // Zoom steps are not exact inverses: one step in then one step out leaves 1.1 * 0.9 =
-            // 0.99 of the scale.
-            if (nDelta < 0) pnlCanvas.ScaleFactor *= 0.9f;
+            // Stepping out divides by the factor stepping in multiplies by, so one step in then one
+            // step out gives the scale back.
+            if (nDelta < 0) pnlCanvas.ScaleFactor /= 1.1f;
             else pnlCanvas.ScaleFactor *= 1.1f;
             pnlCanvas.Invalidate();
         }
@@ -397,6 +400,7 @@ namespace PifDesigner
         public void DeleteSelected()
         {
             CurrentModel.DeleteSelected();
+            pnlCanvas.Invalidate();
         }
 
         /// <summary>
@@ -563,6 +567,10 @@ namespace PifDesigner
 
         private void duplicateToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            List<IDrawable> copies = CurrentModel.Selected.ConvertAll(d => (IDrawable)d.Clone());
+            CurrentModel.DeselectItems();
+            AddShifted(copies);
+            pnlCanvas.Invalidate();
         }
 
         private void pasteToolStripMenuItem_Click(object sender, EventArgs e)
@@ -677,26 +685,37 @@ namespace PifDesigner
             var items = result as List<IDrawable>;
             if (items != null && items.Count > 0)
             {
-                foreach (IDrawable ci in items)
-                {
-                    // Each pasted item is shifted by (5, 5) so it does not sit exactly on its
-                    // source. Pasting the same data twice puts both copies at the same offset.
-                    ci.Location = Utility.AddPoints(ci.Location, new PointF(5, 5));
-                    CurrentModel.AddToModel(ci);
-                    CurrentModel.SelectItem(ci);
-                }
+                AddShifted(items);
             }
             pnlCanvas.Invalidate();
+        }
+
+        /// <summary>
+        /// Adds the items to the model and to the selection, without clearing it first (AddToModel
+        /// would), so that all the pasted or duplicated items end up selected.
+        /// </summary>
+        void AddShifted(List<IDrawable> items)
+        {
+            foreach (IDrawable ci in items)
+            {
+                // Each pasted item is shifted by (5, 5) so it does not sit exactly on its
+                // source. Pasting the same data twice puts both copies at the same offset.
+                ci.Location = Utility.AddPoints(ci.Location, new PointF(5, 5));
+                CurrentModel.Drawables.Add(ci);
+                CurrentModel.SelectItem(ci);
+            }
         }
 
         private void bringToFrontToolStripMenuItem_Click(object sender, EventArgs e)
         {
             CurrentModel.Selected.BringItemsToFront(CurrentModel);
+            pnlCanvas.Invalidate();
         }
 
         private void sendToBackToolStripMenuItem_Click(object sender, EventArgs e)
         {
             CurrentModel.Selected.SendItemsToBack(CurrentModel);
+            pnlCanvas.Invalidate();
         }
 
         bool ShowToolTipOnSelected()
@@ -730,6 +749,9 @@ namespace PifDesigner
                 try
                 {
                     _oToolTip.Active = true;
+                    _oToolTip.ToolTipTitle = "Cell";
+                    _oToolTip.SetToolTip(pnlCanvas, string.Join(Environment.NewLine,
+                        item.ListOfInfo.ConvertAll(i => "Id " + i.CellId + ", type " + i.CellType)));
                 }
                 catch
                 {
@@ -803,7 +825,7 @@ namespace PifDesigner
                     new CC3DInfo(CurrentModel.NextId.ToString(), "ellipse" )
                 }
             });
-            this.Refresh();
+            pnlCanvas.Refresh();
         }
 
         private void cmdAddRect_Click(object sender, EventArgs e)
@@ -820,13 +842,13 @@ namespace PifDesigner
                     new CC3DInfo(CurrentModel.NextId.ToString(), "rect" )
                 }
             });
-            this.Refresh();
+            pnlCanvas.Refresh();
         }
 
         private void toolStripButton3_Click(object sender, EventArgs e)
         {
             CurrentModel.DeleteSelected();
-            this.Refresh();
+            pnlCanvas.Refresh();
         }
     }
 
