@@ -20,7 +20,6 @@ namespace PifDesigner
 
         public VisualCanvas()
         {
-            SetStyle(ControlStyles.Selectable, true);
             DoubleBuffered = true;
         }
 

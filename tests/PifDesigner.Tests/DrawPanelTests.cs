@@ -67,9 +67,9 @@ namespace PifDesigner.Tests
             Mouse("OnMouseUp", to.X, to.Y);
         }
 
-        void Call(string method, int delta)
+        object Call(string method, params object[] args)
         {
-            typeof(DrawPanel).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_panel, new object[] { delta });
+            return typeof(DrawPanel).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_panel, args);
         }
 
         [Fact]
@@ -152,6 +152,7 @@ namespace PifDesigner.Tests
             Call("ScrollUpDown", -1);
             VisualCanvas canvas = _panel.pnlCanvas;
             Assert.True(canvas.Offset.Y > 0);
+            Assert.Equal((int)canvas.Offset.Y, ((VScrollBar)canvas.Controls.Find("vScrollBar1", false)[0]).Value);
             PointF client = new PointF((110 - canvas.Offset.X) * canvas.ScaleFactor, (210 - canvas.Offset.Y) * canvas.ScaleFactor);
             Assert.Equal(new PointF(110, 210), canvas.GetTransformedPoint(client));
             Mouse("OnMouseDown", client.X, client.Y);
@@ -160,6 +161,18 @@ namespace PifDesigner.Tests
             Call("Zoom", -1);
             Call("Zoom", -1);
             Assert.Equal(1F, canvas.ScaleFactor, 5);
+        }
+
+        [Fact]
+        public void F5FitsTheShapesToTheView()
+        {
+            Toolbar("cmdAddRect");
+            Model.Drawables[0].Bounds = new RectangleF(100, 200, 40, 10);
+            Raise("OnKeyDown", new KeyEventArgs(Keys.F5));
+            VisualCanvas canvas = _panel.pnlCanvas;
+            float visibleWidth = canvas.ClientSize.Width - canvas.Controls.Find("vScrollBar1", false)[0].Width;
+            Assert.Equal(new PointF(100, 200), canvas.GetTransformedPoint(PointF.Empty));
+            Assert.Equal(140, canvas.GetTransformedPoint(new PointF(visibleWidth, 0)).X, 3);
         }
 
         [Fact]
@@ -201,6 +214,16 @@ namespace PifDesigner.Tests
             Assert.Equal(new[] { Model.Drawables[1] }, Model.Selected);
             Raise("OnKeyDown", new KeyEventArgs(Keys.Delete));
             Assert.IsType<EllipseRegion>(Model.Drawables.Single());
+        }
+
+        [Fact]
+        public void HoverTipNamesTheCellsOfTheShapeUnderTheMouse()
+        {
+            Toolbar("cmdAddRect");
+            Cursor.Position = _panel.pnlCanvas.PointToScreen(new Point(15, 15));
+            Assert.True((bool)Call("ShowToolTip"));
+            ToolTip tip = (ToolTip)typeof(DrawPanel).GetField("_oToolTip", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_panel);
+            Assert.Equal("Id 1, type rect", tip.GetToolTip(_panel.pnlCanvas));
         }
 
         [Fact]
