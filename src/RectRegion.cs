@@ -170,7 +170,7 @@ namespace PifDesigner
       {
         isTop = !isTop;
       }
-      _Bounds = RectangleF.FromLTRB(Math.Min(left, right), Math.Min(top, bottom), Math.Max(left, right), Math.Max(top, bottom));
+      _Bounds = Positive(left, top, right, bottom);
       corner = isTop ? (isLeft ? Corner.TopLeft : Corner.TopRight) : (isLeft ? Corner.BottomLeft : Corner.BottomRight);
     }
 
@@ -181,9 +181,13 @@ namespace PifDesigner
     {
       if (normalize)
       {
-        _Bounds = RectangleF.FromLTRB(Math.Min(_Bounds.Left, _Bounds.Right), Math.Min(_Bounds.Top, _Bounds.Bottom),
-          Math.Max(_Bounds.Left, _Bounds.Right), Math.Max(_Bounds.Top, _Bounds.Bottom));
+        _Bounds = Positive(_Bounds.Left, _Bounds.Top, _Bounds.Right, _Bounds.Bottom);
       }
+    }
+
+    private static RectangleF Positive(float left, float top, float right, float bottom)
+    {
+      return RectangleF.FromLTRB(Math.Min(left, right), Math.Min(top, bottom), Math.Max(left, right), Math.Max(top, bottom));
     }
 
     public void MoveTo(PointF location)
