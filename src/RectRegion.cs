@@ -127,10 +127,6 @@ namespace PifDesigner
     /// </summary>
     public void Transform(PointF delta, ref Corner corner, bool keepRatio)
     {
-      if (corner == Corner.None || corner == Corner.ControlPoint)
-      {
-        return;
-      }
       bool isLeft = corner == Corner.TopLeft || corner == Corner.BottomLeft;
       bool isTop = corner == Corner.TopLeft || corner == Corner.TopRight;
       float left = _Bounds.Left, top = _Bounds.Top, right = _Bounds.Right, bottom = _Bounds.Bottom;

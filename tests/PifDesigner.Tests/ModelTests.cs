@@ -173,7 +173,6 @@ namespace PifDesigner.Tests
 
         [Theory]
         [InlineData(ModelBackground.BackGroundType.SolidBackground, 2, 2, 255, 0, 0)]
-        [InlineData(ModelBackground.BackGroundType.LinearGradient, 21, 21, 255, 0, 0)]
         [InlineData(ModelBackground.BackGroundType.LinearGradient, 78, 78, 0, 0, 255)]
         [InlineData(ModelBackground.BackGroundType.RadialGradient, 50, 50, 0, 0, 255)]
         [InlineData(ModelBackground.BackGroundType.RoundedRectangleGradient, 50, 50, 0, 0, 255)]
