@@ -95,6 +95,7 @@ namespace PifDesigner
 					// StartColor shows at top-left and EndColor at bottom-right.
 					LinearGradientBrush oBrush=new LinearGradientBrush(oRect.Location, new PointF(oRect.Right, oRect.Bottom), _oStartColor, _oEndColor);
 					g.FillRectangle(oBrush, oRect);
+					oBrush.Dispose();
 				}
 					break;
 				case BackGroundType.RadialGradient:
@@ -107,6 +108,8 @@ namespace PifDesigner
 					oGrBrush.CenterColor=_oEndColor;
 					oGrBrush.SurroundColors=new Color[]{_oStartColor};
 					g.FillRectangle(oGrBrush, oRect);
+					oGrBrush.Dispose();
+					oPath.Dispose();
 				}
 					break;
 				case BackGroundType.SolidBackground:
@@ -124,6 +127,8 @@ namespace PifDesigner
 						oGrBrush.CenterColor=_oEndColor;
 						oGrBrush.SurroundColors=new Color[]{_oStartColor};
 						g.FillRectangle(oGrBrush, oRect);
+						oGrBrush.Dispose();
+						oPath.Dispose();
 					}
 					break;
 			}

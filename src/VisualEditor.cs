@@ -124,11 +124,11 @@ namespace PifDesigner
                     case State.Selecting:
                         _Last = position;
                         // _lastSelected falls back to the first selected item when it has not been
-                        // set yet or is no longer selected (a shape just added or pasted, or a rubber
-                        // band), so the corner test checks an item whose handles are shown.
+                        // set yet, is no longer selected (a shape just added or pasted, or a rubber
+                        // band) or was deleted, so the corner test checks an item whose handles are shown.
                         if (CurrentModel.Selected.Count > 0)
                         {
-                            if (_lastSelected == null || !_lastSelected.IsSelected)
+                            if (!CurrentModel.Selected.Contains(_lastSelected))
                             {
                                 _lastSelected = CurrentModel.Selected[0];
                             }
@@ -166,7 +166,7 @@ namespace PifDesigner
                         _Last = position;
                         if (CurrentModel.Selected.Count > 0)
                         {
-                            if (_lastSelected == null || !_lastSelected.IsSelected)
+                            if (!CurrentModel.Selected.Contains(_lastSelected))
                             {
                                 _lastSelected = CurrentModel.Selected[0];
                             }
@@ -471,8 +471,8 @@ namespace PifDesigner
         }
 
         /// <summary>
-        /// Wheel delta is divided into notches; with the usual 120 per notch, ±120 gives ±1. With
-        /// Control held the wheel zooms, otherwise it scrolls.
+        /// Only the sign of the wheel delta counts, so a part notch from a high-resolution wheel
+        /// steps the same way as a whole one. With Control held the wheel zooms, otherwise it scrolls.
         /// </summary>
         void DrawPanel_MouseWheel(object sender, MouseEventArgs e)
         {
@@ -480,11 +480,11 @@ namespace PifDesigner
             {
                 if ((Control.ModifierKeys & Keys.Control) == Keys.Control)
                 {
-                    Zoom(e.Delta / SystemInformation.MouseWheelScrollDelta);
+                    Zoom(Math.Sign(e.Delta));
                 }
                 else
                 {
-                    ScrollUpDown(e.Delta / SystemInformation.MouseWheelScrollDelta);
+                    ScrollUpDown(Math.Sign(e.Delta));
                 }
             }
         }
@@ -625,6 +625,7 @@ namespace PifDesigner
                 graphics.SmoothingMode = SmoothingMode.HighQuality;
                 graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                 pnlCanvas.RenderCanvas(graphics, selected, false);
+                graphics.Dispose();
                 dao.SetImage(bm);
             }
             catch (Exception e)

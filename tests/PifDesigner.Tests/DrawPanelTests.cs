@@ -149,7 +149,8 @@ namespace PifDesigner.Tests
             Model.DeselectItems();
             Call("Zoom", 1);
             Call("Zoom", 1);
-            Call("ScrollUpDown", -1);
+            // Half a notch down, as a high-resolution wheel sends it, scrolls down.
+            typeof(Control).GetMethod("OnMouseWheel", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_panel, new object[] { new MouseEventArgs(MouseButtons.None, 0, 0, 0, -60) });
             VisualCanvas canvas = _panel.pnlCanvas;
             Assert.True(canvas.Offset.Y > 0);
             Assert.Equal((int)canvas.Offset.Y, ((VScrollBar)canvas.Controls.Find("vScrollBar1", false)[0]).Value);
