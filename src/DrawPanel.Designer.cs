@@ -51,7 +51,7 @@ namespace PifDesigner
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.cmdAddEllipse = new System.Windows.Forms.ToolStripButton();
             this.cmdAddRect = new System.Windows.Forms.ToolStripButton();
-            this.toolStripButton3 = new System.Windows.Forms.ToolStripButton();
+            this.cmdDeleteSelected = new System.Windows.Forms.ToolStripButton();
             this.mnuItems.SuspendLayout();
             this.pnlCanvas.SuspendLayout();
             this.toolStripContainer1.ContentPanel.SuspendLayout();
@@ -204,7 +204,7 @@ namespace PifDesigner
             this.toolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.cmdAddEllipse,
             this.cmdAddRect,
-            this.toolStripButton3});
+            this.cmdDeleteSelected});
             this.toolStrip1.Location = new System.Drawing.Point(0, 0);
             this.toolStrip1.Name = "toolStrip1";
             this.toolStrip1.Size = new System.Drawing.Size(755, 25);
@@ -231,15 +231,15 @@ namespace PifDesigner
             this.cmdAddRect.Text = "Add Rectangle";
             this.cmdAddRect.Click += new System.EventHandler(this.cmdAddRect_Click);
             // 
-            // toolStripButton3
+            // cmdDeleteSelected
             // 
-            this.toolStripButton3.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.toolStripButton3.Image = global::PifDesigner.Properties.Resources.remove;
-            this.toolStripButton3.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolStripButton3.Name = "toolStripButton3";
-            this.toolStripButton3.Size = new System.Drawing.Size(23, 22);
-            this.toolStripButton3.Text = "Delete Selected";
-            this.toolStripButton3.Click += new System.EventHandler(this.toolStripButton3_Click);
+            this.cmdDeleteSelected.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.cmdDeleteSelected.Image = global::PifDesigner.Properties.Resources.remove;
+            this.cmdDeleteSelected.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.cmdDeleteSelected.Name = "cmdDeleteSelected";
+            this.cmdDeleteSelected.Size = new System.Drawing.Size(23, 22);
+            this.cmdDeleteSelected.Text = "Delete Selected";
+            this.cmdDeleteSelected.Click += new System.EventHandler(this.cmdDeleteSelected_Click);
             // 
             // DrawPanel
             // 
@@ -291,7 +291,7 @@ namespace PifDesigner
         private ToolStrip toolStrip1;
         private ToolStripButton cmdAddEllipse;
         private ToolStripButton cmdAddRect;
-        private ToolStripButton toolStripButton3;
+        private ToolStripButton cmdDeleteSelected;
         private long delta;
         PointF oRemainder = new PointF();
     }

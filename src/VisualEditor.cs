@@ -846,7 +846,7 @@ namespace PifDesigner
             pnlCanvas.Refresh();
         }
 
-        private void toolStripButton3_Click(object sender, EventArgs e)
+        private void cmdDeleteSelected_Click(object sender, EventArgs e)
         {
             CurrentModel.DeleteSelected();
             pnlCanvas.Refresh();

@@ -85,7 +85,7 @@ namespace PifDesigner.Tests
             Assert.NotEqual(Model.Drawables[0].Fill, Model.Drawables[2].Fill);
             Assert.Equal(new RectangleF(10, 10, 20, 20), Model.Drawables[2].Bounds);
             Assert.Equal(new[] { Model.Drawables[2] }, Model.Selected);
-            Toolbar("toolStripButton3");
+            Toolbar("cmdDeleteSelected");
             Assert.Equal(2, Model.Drawables.Count);
         }
 
