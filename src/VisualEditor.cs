@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Xml.Serialization;
-using System.Xml.XPath;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -9,7 +7,6 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
