@@ -292,7 +292,7 @@ namespace PifDesigner
         private ToolStripButton cmdAddEllipse;
         private ToolStripButton cmdAddRect;
         private ToolStripButton cmdDeleteSelected;
-        private long delta;
+        private long _hoverStartTick;
         PointF oRemainder = new PointF();
     }
 }

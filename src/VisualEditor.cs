@@ -361,10 +361,10 @@ namespace PifDesigner
                 if (ShowQuickTip)
                 {
                     DateTime dt = System.DateTime.Now;
-                    var sp = TimeSpan.FromTicks(dt.Ticks - this.delta);
+                    var sp = TimeSpan.FromTicks(dt.Ticks - _hoverStartTick);
                     if (sp.TotalMilliseconds > 900)
                     {
-                        this.delta = System.DateTime.Now.Ticks;
+                        _hoverStartTick = System.DateTime.Now.Ticks;
                     }
                 }
             }
@@ -774,7 +774,7 @@ namespace PifDesigner
             if (ShowQuickTip && _bAllowHover)
             {
                 DateTime dt = System.DateTime.Now;
-                var sp = TimeSpan.FromTicks(dt.Ticks - this.delta);
+                var sp = TimeSpan.FromTicks(dt.Ticks - _hoverStartTick);
                 // A tip is considered only once 100 ms have passed since the stamp. A corner tip
                 // on the last selected item takes priority; a tip for the item under the mouse
                 // needs more than 500 ms.
@@ -782,7 +782,7 @@ namespace PifDesigner
                 {
                     if (!ShowToolTipOnSelected())
                     {
-                        if (TimeSpan.FromTicks(System.DateTime.Now.Ticks - this.delta).TotalMilliseconds > 500)
+                        if (TimeSpan.FromTicks(System.DateTime.Now.Ticks - _hoverStartTick).TotalMilliseconds > 500)
                         {
                             _bAllowHover = !ShowToolTip();
                         }
