@@ -98,7 +98,7 @@ namespace PifDesigner
         {
             // this is to prevent focus being removed when clicking within the ProjectExplorer
             pnlCanvas.Focus();
-            _lastMouseDownTick = System.DateTime.Now.Ticks;
+            _lastMouseDownTick = DateTime.Now.Ticks;
             PointF position = GetTransformedPoint(e.Location);
             HandledMouseEventArgs hme = new HandledMouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
             if (hme.Handled)
@@ -306,8 +306,7 @@ namespace PifDesigner
             }
 
             // 100ms exclusion zone after Mouse Down
-            DateTime now_time = System.DateTime.Now;
-            if (now_time.Ticks - _lastMouseDownTick < 100 * TimeSpan.TicksPerMillisecond) return;
+            if (DateTime.Now.Ticks - _lastMouseDownTick < 100 * TimeSpan.TicksPerMillisecond) return;
 
             PointF position = GetTransformedPoint(e.Location);
             HandledMouseEventArgs hme = new HandledMouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
@@ -360,11 +359,9 @@ namespace PifDesigner
             {//anti hover
                 if (ShowQuickTip)
                 {
-                    DateTime dt = System.DateTime.Now;
-                    var sp = TimeSpan.FromTicks(dt.Ticks - _hoverStartTick);
-                    if (sp.TotalMilliseconds > 900)
+                    if (TimeSpan.FromTicks(DateTime.Now.Ticks - _hoverStartTick).TotalMilliseconds > 900)
                     {
-                        _hoverStartTick = System.DateTime.Now.Ticks;
+                        _hoverStartTick = DateTime.Now.Ticks;
                     }
                 }
             }
@@ -527,10 +524,7 @@ namespace PifDesigner
 
         void MoveRelative(IDrawable drawable, PointF direction, bool dFudge)
         {
-            float x, y;
-            x = drawable.Location.X + direction.X;
-            y = drawable.Location.Y + direction.Y;
-            PointF oPosition = new PointF(x, y);
+            PointF oPosition = new PointF(drawable.Location.X + direction.X, drawable.Location.Y + direction.Y);
             if (dFudge)
             {
                 Utility.AddPoints(oPosition, oRemainder);
@@ -610,13 +604,13 @@ namespace PifDesigner
                 // The image is drawn at three times scale with a margin. For bounds 100x50,
                 // inflating by 10 on each side gives 120x70, so the bitmap is 120*3+10 by 70*3+10
                 // = 370x220.
-                outR.Inflate((float)10, (float)10);
+                outR.Inflate(10, 10);
                 var newRect = Rectangle.Round(outR);
                 var bm = new Bitmap(newRect.Width * 3 + 10, newRect.Height * 3 + 10);
-                var graphics = System.Drawing.Graphics.FromImage(bm);
+                var graphics = Graphics.FromImage(bm);
                 // The translation runs before ScaleTransform, so it is in bitmap pixels. The
                 // top-left of the bounds lands at (5, 5) in the bitmap.
-                graphics.TranslateTransform(-rect.X * 3 + (float)5, -rect.Y * 3 + (float)5);
+                graphics.TranslateTransform(-rect.X * 3 + 5, -rect.Y * 3 + 5);
                 graphics.ScaleTransform(3, 3);
                 graphics.Clear(Color.White);
                 graphics.SmoothingMode = SmoothingMode.HighQuality;
@@ -773,16 +767,14 @@ namespace PifDesigner
         {
             if (ShowQuickTip && _bAllowHover)
             {
-                DateTime dt = System.DateTime.Now;
-                var sp = TimeSpan.FromTicks(dt.Ticks - _hoverStartTick);
                 // A tip is considered only once 100 ms have passed since the stamp. A corner tip
                 // on the last selected item takes priority; a tip for the item under the mouse
                 // needs more than 500 ms.
-                if (sp.TotalMilliseconds > 100)
+                if (TimeSpan.FromTicks(DateTime.Now.Ticks - _hoverStartTick).TotalMilliseconds > 100)
                 {
                     if (!ShowToolTipOnSelected())
                     {
-                        if (TimeSpan.FromTicks(System.DateTime.Now.Ticks - _hoverStartTick).TotalMilliseconds > 500)
+                        if (TimeSpan.FromTicks(DateTime.Now.Ticks - _hoverStartTick).TotalMilliseconds > 500)
                         {
                             _bAllowHover = !ShowToolTip();
                         }
