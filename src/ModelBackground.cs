@@ -35,7 +35,7 @@ namespace PifDesigner
 		}
 
 		#region Members
-				private Color _oEndColor;
+		private Color _oEndColor;
 		private Color _oStartColor;
 		private BackGroundType _oType;
 		#endregion

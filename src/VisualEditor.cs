@@ -265,36 +265,35 @@ namespace PifDesigner
             }
 
             try
-            
-                     {
-            switch (CurrentState)
             {
-                case State.Modifying:
-                    // Each selected item is told the drag ended, together with the corner that
-                    // started it, so it can finish the resize or move.
-                    for (int i = 0; i < CurrentModel.Selected.Count; i++)
-                    {
-                        CurrentModel.Selected[i].DoneModifying(_lastCorner, true);
-                    }
-                    CurrentState = State.None;
-                    pnlCanvas.Refresh();
-                    break;
+                switch (CurrentState)
+                {
+                    case State.Modifying:
+                        // Each selected item is told the drag ended, together with the corner that
+                        // started it, so it can finish the resize or move.
+                        for (int i = 0; i < CurrentModel.Selected.Count; i++)
+                        {
+                            CurrentModel.Selected[i].DoneModifying(_lastCorner, true);
+                        }
+                        CurrentState = State.None;
+                        pnlCanvas.Refresh();
+                        break;
 
-                case State.Selecting:
-                    // SelectRectangle is cleared after use, so the next rubber band starts empty.
-                    List<IDrawable> found = CurrentModel.FindItems(pnlCanvas.SelectRectangle);
-                    CurrentModel.SelectItems(found);
-                    pnlCanvas.SelectRectangle = RectangleF.Empty;
-                    pnlCanvas.Refresh();
-                    break;
+                    case State.Selecting:
+                        // SelectRectangle is cleared after use, so the next rubber band starts empty.
+                        List<IDrawable> found = CurrentModel.FindItems(pnlCanvas.SelectRectangle);
+                        CurrentModel.SelectItems(found);
+                        pnlCanvas.SelectRectangle = RectangleF.Empty;
+                        pnlCanvas.Refresh();
+                        break;
 
-                case State.None:
-                    for (int i = 0; i < CurrentModel.Selected.Count; i++) { CurrentModel.Selected[i].DoneModifying(_lastCorner, true);}
-                    pnlCanvas.Refresh();
-                    break;
+                    case State.None:
+                        for (int i = 0; i < CurrentModel.Selected.Count; i++) { CurrentModel.Selected[i].DoneModifying(_lastCorner, true);}
+                        pnlCanvas.Refresh();
+                        break;
+                }
             }
-                     }
-                     catch (Exception) { }
+            catch (Exception) { }
         }
 
         void pnlCanvas_MouseMove(object sender, MouseEventArgs e)
