@@ -171,14 +171,14 @@ namespace PifDesigner
         dBounds.X -= bounds.X;
         d.Bounds = dBounds;
       }
-      RectangleF bounds2 = Bounds;
+      RectangleF shiftedBounds = Bounds;
       foreach (IDrawable d in Drawables)
       {
         RectangleF drect = d.Bounds;
         // Mirrors each shape about the layout bounds: its bottom edge lands where its top edge is
         // mirrored. For example, with bounds Y 0 and height 100, a shape at Y 20 with height 10
         // moves to Y 70.
-        drect.Y = bounds2.Height + bounds2.Y - drect.Y - drect.Height;
+        drect.Y = shiftedBounds.Height + shiftedBounds.Y - drect.Y - drect.Height;
         d.Bounds = drect;
       }
       foreach (IDrawable d in Drawables)
