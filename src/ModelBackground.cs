@@ -41,7 +41,7 @@ namespace PifDesigner
 		#endregion
 
 		#region Properties
-		public System.Drawing.Color StartColor
+		public Color StartColor
 		{
 			get
 			{
@@ -52,7 +52,7 @@ namespace PifDesigner
 				_oStartColor=value;
 			}
 		}
-		public System.Drawing.Color EndColor
+		public Color EndColor
 		{
 			get
 			{
@@ -63,7 +63,7 @@ namespace PifDesigner
 				_oEndColor=value;
 			}
 		}
-		public ModelBackground.BackGroundType Type
+		public BackGroundType Type
 		{
 			get
 			{
